@@ -1,4 +1,6 @@
 using DeviceId;
+using DeviceId.Encoders;
+using DeviceId.Formatters;
 using System;
 using System.Linq;
 using System.Net;
@@ -105,6 +107,16 @@ namespace Preflop_Mage
         {
             DeviceIdBuilder builder = new DeviceIdBuilder()
                 .OnWindows(windows => windows.AddProcessorId().AddMotherboardSerialNumber());
+
+            return builder.ToString();
+        }
+
+        private string GetPlainID()
+        {
+            DeviceIdBuilder builder = new DeviceIdBuilder()
+                .AddMachineName()
+                .AddMacAddress(excludeWireless: false)
+                .UseFormatter(new StringDeviceIdFormatter(new PlainTextDeviceIdComponentEncoder()));
 
             return builder.ToString();
         }

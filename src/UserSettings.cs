@@ -1,0 +1,7 @@
+namespace Preflop_Mage
+{
+    public class UserSettings
+    {
+        public ColorTheme colorTheme = new DarkTheme();
+    }
+}
