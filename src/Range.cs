@@ -300,7 +300,7 @@ namespace Preflop_Mage
             {
                 for (int j = 0; j < 13; j++)
                 {
-                    hands[j, i] = (float)System.Math.Round(hands[j, i], 2);
+                    hands[j, i] = (float)System.Math.Round(hands[j, i], decimals);
                 }
             }
         }
