@@ -88,7 +88,7 @@ namespace Preflop_Mage
                                 // Width fraction of the finished segment, rounded to two places:
                                 // with cellSize 40, a run from o = 0 to o = 19 gives 20 / 40 =
                                 // 0.5.
-                                var percent = Math.Round((float)(o - xPrev + 1) / (float)(cellSize * 1.0), 2);
+                                var percent = Math.Round((float)(o - xPrev + (newPixel == prevPixel ? 1 : 0)) / (float)(cellSize * 1.0), 2);
                                 // The rounded value is printed in the current culture, so a
                                 // decimal comma is swapped for a dot before the invariant parse.
                                 string norm = percent.ToString().Replace(',', '.');
