@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Xunit;
+
+namespace Preflop_Mage.Tests
+{
+    public class RangeToImageConverterTests
+    {
+        static readonly Color Red = Color.FromArgb(255, 237, 28, 36);
+        static readonly Color Green = Color.FromArgb(255, 0, 128, 0);
+
+        [Fact]
+        public void DrawnChartReadsBackItsWeights()
+        {
+            var converter = new RangeToImageConverter();
+            var raise = new Range(Red, "AA,KK:0.5,AKs:0.25,72o:0.75");
+            var call = new Range(Green, "KK:0.5,AKs:0.5,QJo:1");
+            Bitmap chart = converter.RangeToImageConvert(new List<Range> { raise, call }, 520, 9);
+
+            List<Range> read = converter.ImageToRangeConvert(chart, null, 39);
+
+            foreach (Range drawn in new[] { raise, call })
+            {
+                Range back = read.Find(r => r.color == drawn.color);
+                for (int x = 0; x < 13; x++)
+                    for (int y = 0; y < 13; y++)
+                        // Within one pixel of the 39 that a cell is wide.
+                        Assert.True(System.Math.Abs(drawn.hands[x, y] - back.hands[x, y]) < 1f / 39,
+                            RangeToImageConverter.HandFromCoords(x, y) + ": " + drawn.hands[x, y] + " read as " + back.hands[x, y]);
+            }
+        }
+
+        [Fact]
+        public void UniqueHandsSplitHeroOnlyVillainOnlyAndShared()
+        {
+            var hero = new Range(Green, "AA,KK");
+            var villain = new Range(Green, "KK,QQ");
+
+            List<Range> unique = RangeToImageConverter.GetUniqueHands(hero, villain, false);
+
+            Assert.Equal("AA:1", unique[0].GetCode());
+            Assert.Equal(Red, unique[1].color);
+            Assert.Equal("QQ:1", unique[1].GetCode());
+            Assert.Equal(1, unique[2].hands[1, 1]);
+            Assert.Equal(0, unique[2].hands[0, 0]);
+            Assert.Equal(0, unique[2].hands[2, 2]);
+        }
+
+        [Fact]
+        public void CoordsAndHandNamesMapBothWays()
+        {
+            Assert.Equal("AKs", RangeToImageConverter.HandFromCoords(1, 0));
+            Assert.Equal("AKo", RangeToImageConverter.HandFromCoords(0, 1));
+            Assert.Equal("22", RangeToImageConverter.HandFromCoords(12, 12));
+            for (int x = 0; x < 13; x++)
+                for (int y = 0; y < 13; y++)
+                {
+                    Int2D coords = RangeToImageConverter.CoordsFromString(RangeToImageConverter.HandFromCoords(x, y));
+                    Assert.Equal(x, coords.x);
+                    Assert.Equal(y, coords.y);
+                }
+        }
+    }
+}
