@@ -21,6 +21,9 @@ namespace Preflop_Mage
         public static List<string> relativePositionsOrder = new List<string> { "BTN", "CO", "HJ", "UTG", "BB", "SB" };
         public static string version = "1.0.0";
 
+        private LicenseManager licenseManager = new LicenseManager();
+        private Label label_license;
+
         static MainForm()
         {
             fonts.AddFontFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DejaVuSans.ttf"));
@@ -34,6 +37,43 @@ namespace Preflop_Mage
             BackColor = userSettings.colorTheme.panelColorDark;
             ForeColor = userSettings.colorTheme.fontColor;
             Font = new Font(fonts.Families[0], 10F);
+
+            label_license = new Label()
+            {
+                Dock = DockStyle.Bottom,
+                Height = 54,
+                Padding = new Padding(6, 3, 6, 3),
+                BackColor = userSettings.colorTheme.panelColorLight
+            };
+            Controls.Add(label_license);
+
+            licenseManager.LicenseConfirmed += LicenseConfirmed;
+            licenseManager.NameUpdated += (s, e) => label_license.Text = licenseManager.GetInfoString();
+            licenseManager.LicenseUpdated += (s, e) => label_license.Text = licenseManager.GetInfoString();
+            Shown += (s, e) => licenseManager.CheckLicense();
+        }
+
+        private void LicenseConfirmed(object sender, EventArgs e)
+        {
+            if (licenseManager.State == "Error")
+            {
+                Log(licenseManager.error);
+                MessageBox.Show("Could not check your license. Please try again later.");
+                Application.Exit();
+                return;
+            }
+
+            label_license.Text = licenseManager.GetInfoString();
+            if (licenseManager.username == "X")
+                licenseManager.UpdateName(NamePrompt.ShowDialog("Please enter your name:", "Welcome"));
+
+            if (licenseManager.status == "Free" || licenseManager.status == "Expired")
+            {
+                string text = "Your license: " + licenseManager.status + "\nYour ID: " + licenseManager.deviceID.Substring(0, 12) +
+                    "\nActivate checks your license again.";
+                if (ActivateLicensePrompt.ShowDialog(text, "Activate license"))
+                    licenseManager.CheckLicense(update: true);
+            }
         }
 
         public static void Log(string text)
