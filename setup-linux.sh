@@ -13,7 +13,7 @@ if ! grep -rqs '^Types: deb-src\|^deb-src ' /etc/apt/sources.list /etc/apt/sourc
     fi
 fi
 apt-get update
-apt-get install -y mono-devel libmono-system-windows-forms4.0-cil libgdiplus xvfb python3 \
+apt-get install -y mono-devel libmono-system-windows-forms4.0-cil libgdiplus xvfb xauth python3 \
     dpkg-dev build-essential autoconf automake libtool libglib2.0-dev libx11-dev libxt-dev libfontconfig1-dev \
     libfreetype6-dev libxft-dev libpng-dev libjpeg-dev libtiff-dev libgif-dev libexif-dev libcairo2-dev
 

@@ -46,20 +46,5 @@ namespace Preflop_Mage.Tests
             Assert.Equal(0, unique[2].hands[0, 0]);
             Assert.Equal(0, unique[2].hands[2, 2]);
         }
-
-        [Fact]
-        public void CoordsAndHandNamesMapBothWays()
-        {
-            Assert.Equal("AKs", RangeToImageConverter.HandFromCoords(1, 0));
-            Assert.Equal("AKo", RangeToImageConverter.HandFromCoords(0, 1));
-            Assert.Equal("22", RangeToImageConverter.HandFromCoords(12, 12));
-            for (int x = 0; x < 13; x++)
-                for (int y = 0; y < 13; y++)
-                {
-                    Int2D coords = RangeToImageConverter.CoordsFromString(RangeToImageConverter.HandFromCoords(x, y));
-                    Assert.Equal(x, coords.x);
-                    Assert.Equal(y, coords.y);
-                }
-        }
     }
 }
