@@ -85,9 +85,10 @@ namespace Preflop_Mage
                             }
                             else
                             {
-                                // Width fraction of the finished segment, rounded to two places:
-                                // with cellSize 40, a run from o = 0 to o = 19 gives 20 / 40 =
-                                // 0.5.
+                                // Width fraction of the finished segment, rounded to two places.
+                                // A colour change at o ends it on the pixel before, the cell's
+                                // last pixel ends it on o: with cellSize 40, a run from o = 0 to
+                                // o = 19 gives 20 / 40 = 0.5.
                                 var percent = Math.Round((float)(o - xPrev + (newPixel == prevPixel ? 1 : 0)) / (float)(cellSize * 1.0), 2);
                                 // The rounded value is printed in the current culture, so a
                                 // decimal comma is swapped for a dot before the invariant parse.
