@@ -78,10 +78,11 @@ namespace Preflop_Mage {
             }
 
             // IP rejects the range when the hero's index in relativePositionsOrder is greater than
-            // the last villain's, and OOP rejects it when the index is smaller.
-            if (relativePosition == "IP" && MainForm.relativePositionsOrder.IndexOf(heroP) > 
+            // the last villain's, and OOP rejects it when the index is smaller; a range with no
+            // villain has no relative position and is kept.
+            if (villainsP.Count > 0 && (relativePosition == "IP" && MainForm.relativePositionsOrder.IndexOf(heroP) > 
                 MainForm.relativePositionsOrder.IndexOf(villainsP.Last()) || relativePosition == "OOP" &&
-                MainForm.relativePositionsOrder.IndexOf(heroP) < MainForm.relativePositionsOrder.IndexOf(villainsP.Last())) {
+                MainForm.relativePositionsOrder.IndexOf(heroP) < MainForm.relativePositionsOrder.IndexOf(villainsP.Last()))) {
                 return false;
             }
 

@@ -43,6 +43,8 @@ namespace Preflop_Mage.Tests
         {
             Assert.Equal(new[] { "BTN-BB 4bet", "BTN-CO 3bet", "CO-SB 4bet" }, Shown(new Filter() { relativePosition = "IP" }));
             Assert.Equal(new[] { "BB-BTN 3bet", "BB-CO-BTN SQZ", "SB-CO 3bet" }, Shown(new Filter() { relativePosition = "OOP" }));
+            // A chart with no villain, such as an open raise, has no relative position.
+            Assert.True(new Filter() { relativePosition = "IP" }.CheckAgainst("CO RFI", true));
         }
 
         [Fact]
