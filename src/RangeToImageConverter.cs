@@ -202,9 +202,9 @@ namespace Preflop_Mage
 
             Bitmap bmp = new Bitmap(width, width);
             List<string> listRanges = new List<string>();
-            // Each range becomes "paletteIndex|code"; a color not in the palette yields -1, which
-            // makes the later colors[] lookup throw.
-            foreach (var r in ranges) listRanges.Add(colors.ToList().IndexOf(r.color) + "|" + r.GetCode());
+            // Each range becomes "paletteIndex|code"; a range whose color is not in the palette is
+            // left out.
+            foreach (var r in ranges) if (colors.Contains(r.color)) listRanges.Add(colors.ToList().IndexOf(r.color) + "|" + r.GetCode());
 
             using (Graphics gfx = Graphics.FromImage(bmp))
             {

@@ -32,6 +32,16 @@ namespace Preflop_Mage.Tests
         }
 
         [Fact]
+        public void RangeOutsideThePaletteIsLeftOut()
+        {
+            var shade = new Range(Color.FromArgb(255, 1, 2, 3), "AA");
+            Bitmap chart = new RangeToImageConverter().RangeToImageConvert(new List<Range> { new Range(Red, "KK"), shade }, 520, 0);
+
+            Assert.Equal(Red.ToArgb(), chart.GetPixel(45, 45).ToArgb());
+            Assert.Equal(0, chart.GetPixel(5, 5).A);
+        }
+
+        [Fact]
         public void UniqueHandsSplitHeroOnlyVillainOnlyAndShared()
         {
             var hero = new Range(Green, "AA,KK");
