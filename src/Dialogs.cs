@@ -66,7 +66,7 @@ namespace Preflop_Mage
 
 
             // Any result other than OK yields an empty string.
-            return prompt.ShowDialog() == DialogResult.OK ? textBox.Text : "";
+            using (prompt) return prompt.ShowDialog() == DialogResult.OK ? textBox.Text : "";
         }
     }
     /// <summary>
@@ -108,7 +108,7 @@ namespace Preflop_Mage
             prompt.AcceptButton = confirmation;
 
             // True only when Activate closes the dialog. Cancel or closing the window gives false.
-            return prompt.ShowDialog() == DialogResult.OK ? true : false;
+            using (prompt) return prompt.ShowDialog() == DialogResult.OK ? true : false;
         }
     }
 }

@@ -258,7 +258,7 @@ namespace Preflop_Mage
                                 Rectangle rs = new Rectangle(new Point(1 + w + hand.x * cellSize, 1 + hand.y * cellSize), new Size(h, cellSize - 1));
 
                                 //draw fill color rect
-                                gfx.FillRectangle(new SolidBrush(color), rs);
+                                using (var brush = new SolidBrush(color)) gfx.FillRectangle(brush, rs);
 
                                 gfx.DrawRectangle(myPen, rs);
                                 // Advances by the unclamped width, so after a clamp w can pass the
@@ -284,11 +284,15 @@ namespace Preflop_Mage
                             if (merge == true && hand.Length == 3) hand = hand.Substring(0, 2);
 
                             //draw text
-                            gfx.DrawString(hand,
-                                new Font(MainForm.fonts.Families[0], fontSize), Brushes.Black,
-                                new Rectangle(new Point(1 + i * cellSize, 1 + j * cellSize), new Size(cellSize - 2, cellSize - 2)));
+                            using (var font = new Font(MainForm.fonts.Families[0], fontSize))
+                                gfx.DrawString(hand,
+                                    font, Brushes.Black,
+                                    new Rectangle(new Point(1 + i * cellSize, 1 + j * cellSize), new Size(cellSize - 2, cellSize - 2)));
                         }
                     }
+
+                blackPen.Dispose();
+                myPen.Dispose();
             }
             return bmp;
         }
