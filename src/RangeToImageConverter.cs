@@ -42,7 +42,7 @@ namespace Preflop_Mage
         public List<Range> ImageToRangeConvert(Bitmap img, List<Color> colors, int cellSize)
         {
             List<Range> ranges = new List<Range>();
-            Range range;
+            Range worstRange;
 
             //loop (row)
             for (int j = 0; j < 13; j++)
@@ -164,14 +164,14 @@ namespace Preflop_Mage
             });
 
             //WorstRange alg
-            range = new Range(Color.FromArgb(255, 102, 102, 102));
+            worstRange = new Range(Color.FromArgb(255, 102, 102, 102));
 
             //fill the worst range for having a perfect matrix
             for (int j = 0; j < 13; j++)
             {
                 for (int i = 0; i < 13; i++)
                 {
-                    range.hands[i, j] = 1;
+                    worstRange.hands[i, j] = 1;
                 }
             }
 
@@ -186,11 +186,11 @@ namespace Preflop_Mage
             //subtract the values, getting worst range matrix. unification of worst range (some ranges REALLY need an unification)
             foreach (var r in ranges)
             {
-                range.Subtract(r);
+                worstRange.Subtract(r);
             }
 
             //worst range goes to the back
-            ranges.Add(range);
+            ranges.Add(worstRange);
 
             return ranges;
         }
@@ -211,7 +211,7 @@ namespace Preflop_Mage
                 int cells = 13;
                 int cellSize = width / cells;
                 Pen blackPen = new Pen(Color.Black);
-                Pen myPen = new Pen(Color.Transparent);
+                Pen transparentPen = new Pen(Color.Transparent);
 
                 if (!hideGrid)
                 {
@@ -227,9 +227,9 @@ namespace Preflop_Mage
                 }
 
                 //creating rectangles
-                for (int j = 0; j < 13; j++)
+                for (int j = 0; j < cells; j++)
                 {
-                    for (int i = 0; i < 13; i++)
+                    for (int i = 0; i < cells; i++)
                     {
                         int w = 0;
                         foreach (var r in listRanges)
@@ -249,18 +249,18 @@ namespace Preflop_Mage
                                 float val = float.Parse(stringHand.Split(':').Last(), CultureInfo.InvariantCulture);
                                 // Bar width uses cellSize - 1 so bars stay inside the one-pixel
                                 // grid line; with cellSize 40 and val 0.25 the bar is 10 px.
-                                int h = (int)Math.Round((cellSize - 1) * val);
+                                int barWidth = (int)Math.Round((cellSize - 1) * val);
                                 // Clamps the bar so rounding across ranges never spills into the
                                 // next cell.
-                                if (w + h > cellSize - 1) h = cellSize - 1 - w;
+                                if (w + barWidth > cellSize - 1) barWidth = cellSize - 1 - w;
 
                                 //create Rect for range
-                                Rectangle rs = new Rectangle(new Point(1 + w + hand.x * cellSize, 1 + hand.y * cellSize), new Size(h, cellSize - 1));
+                                Rectangle rs = new Rectangle(new Point(1 + w + hand.x * cellSize, 1 + hand.y * cellSize), new Size(barWidth, cellSize - 1));
 
                                 //draw fill color rect
                                 using (var brush = new SolidBrush(color)) gfx.FillRectangle(brush, rs);
 
-                                gfx.DrawRectangle(myPen, rs);
+                                gfx.DrawRectangle(transparentPen, rs);
                                 // Advances by the unclamped width, so after a clamp w can pass the
                                 // cell edge and later bars get zero or negative width.
                                 w += (int)Math.Round((cellSize - 1) * val);
@@ -271,9 +271,9 @@ namespace Preflop_Mage
 
                 //writing text
                 if (fontSize > 0)
-                    for (int j = 0; j < 13; j++)
+                    for (int j = 0; j < cells; j++)
                     {
-                        for (int i = 0; i < 13; i++)
+                        for (int i = 0; i < cells; i++)
                         {
                             // With merge, only the half where i >= j is labeled, and the suffix is
                             // dropped below, so suited and offsuit share one label.
@@ -292,7 +292,7 @@ namespace Preflop_Mage
                     }
 
                 blackPen.Dispose();
-                myPen.Dispose();
+                transparentPen.Dispose();
             }
             return bmp;
         }
