@@ -108,7 +108,7 @@ namespace Preflop_Mage
             prompt.AcceptButton = confirmation;
 
             // True only when Activate closes the dialog. Cancel or closing the window gives false.
-            using (prompt) return prompt.ShowDialog() == DialogResult.OK ? true : false;
+            using (prompt) return prompt.ShowDialog() == DialogResult.OK;
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Preflop_Mage
                                 // A colour change at o ends it on the pixel before, the cell's
                                 // last pixel ends it on o: with cellSize 40, a run from o = 0 to
                                 // o = 19 gives 20 / 40 = 0.5.
-                                var percent = Math.Round((float)(o - xPrev + (newPixel == prevPixel ? 1 : 0)) / (float)(cellSize * 1.0), 2);
+                                var percent = Math.Round((float)(o - xPrev + (newPixel == prevPixel ? 1 : 0)) / cellSize, 2);
                                 // The rounded value is printed in the current culture, so a
                                 // decimal comma is swapped for a dot before the invariant parse.
                                 string norm = percent.ToString().Replace(',', '.');
@@ -115,7 +115,6 @@ namespace Preflop_Mage
             {
                 for (int i = 0; i < 13; i++)
                 {
-                    string hand = HandFromCoords(i, j);
                     float sum = 0;
 
                     //summarize range values
@@ -145,13 +144,6 @@ namespace Preflop_Mage
                 }
             }
 
-            Color[] colorTiers = { Color.FromArgb(255, 102, 102, 102),
-            Color.FromArgb(255, 0, 128, 0),
-            Color.FromArgb(255, 109, 162, 192),
-            Color.FromArgb(255, 255, 255, 0),
-            Color.FromArgb(255, 230, 150, 122),
-            Color.FromArgb(255, 237, 28, 36),
-            Color.FromArgb(255, 128, 0, 255) };
             // Sorts by descending palette index, so later tiers come first; colors missing from
             // the palette get index -1 and go last.
             ranges.Sort((x, y) =>
