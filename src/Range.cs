@@ -3,8 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ComboBox = System.Windows.Forms.ComboBox;
-using Label = System.Windows.Forms.Label;
 
 namespace Preflop_Mage
 {
@@ -52,7 +50,6 @@ namespace Preflop_Mage
                 string value = pars.Split('-')[1];
                 parameters.Add(new Parameter(name, value));
             }
-            this.path = path;
         }
         public static NodeParams FromString(string input)
         {
