@@ -29,13 +29,13 @@ namespace Preflop_Mage {
         /// The name must be positions joined by '-', then a space, then the spot type, and the
         /// first position is the hero's.
         /// </summary>
-        public bool CheckAgainst(string data, bool allowEmpty = false) {
+        public bool CheckAgainst(string name, bool allowEmpty = false) {
             // Setting only relativePosition or exact does not count as a filter here.
             if (!allowEmpty && hero == "" && villains.Count == 0 && spot == "") {
                 return false;
             }
 
-            string[] spotData = data.Split(' ');
+            string[] spotData = name.Split(' ');
             string[] positions = spotData[0].Split('-');
             string spotType = spotData[1];
             string heroP = positions.First();
@@ -102,7 +102,6 @@ namespace Preflop_Mage {
                     : villains.Find(p => MainForm.positionsOrder.IndexOf(p) == indices.Max());
                 int headIndex = villains.IndexOf(headVillain);
 
-                villains[headIndex] = "";
                 hero = headVillain;
                 // The old hero takes the swapped villain's slot, so the list order is kept.
                 villains[headIndex] = prevHero;
