@@ -24,20 +24,20 @@ namespace Preflop_Mage {
 
         private void OnDraw(object sender, DrawToolTipEventArgs e) {
             var g = e.Graphics;
-            var b1 = new SolidBrush(Color.WhiteSmoke);
-            var p1 = new Pen(Brushes.Black, 1);
-            var f1 = new Font(MainForm.fonts.Families[0], 10);
+            var brush = new SolidBrush(Color.WhiteSmoke);
+            var pen = new Pen(Brushes.Black, 1);
+            var font = new Font(MainForm.fonts.Families[0], 10);
 
-            g.FillRectangle(b1, e.Bounds);
+            g.FillRectangle(brush, e.Bounds);
             // One pixel is taken off the width and height so the right and bottom edges stay
             // inside the bounds.
-            g.DrawRectangle(p1, new Rectangle(e.Bounds.X,
+            g.DrawRectangle(pen, new Rectangle(e.Bounds.X,
                 e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1));
             // This needs MainForm.fonts to hold at least one family.
-            g.DrawString(e.ToolTipText, f1, Brushes.Black, new PointF(e.Bounds.X + 6, e.Bounds.Y + 6));
-            b1.Dispose();
-            p1.Dispose();
-            f1.Dispose();
+            g.DrawString(e.ToolTipText, font, Brushes.Black, new PointF(e.Bounds.X + 6, e.Bounds.Y + 6));
+            brush.Dispose();
+            pen.Dispose();
+            font.Dispose();
         }
     }
 }

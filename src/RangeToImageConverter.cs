@@ -247,12 +247,12 @@ namespace Preflop_Mage
                                 if (w + barWidth > cellSize - 1) barWidth = cellSize - 1 - w;
 
                                 //create Rect for range
-                                Rectangle rs = new Rectangle(new Point(1 + w + hand.x * cellSize, 1 + hand.y * cellSize), new Size(barWidth, cellSize - 1));
+                                Rectangle bar = new Rectangle(new Point(1 + w + hand.x * cellSize, 1 + hand.y * cellSize), new Size(barWidth, cellSize - 1));
 
                                 //draw fill color rect
-                                using (var brush = new SolidBrush(color)) gfx.FillRectangle(brush, rs);
+                                using (var brush = new SolidBrush(color)) gfx.FillRectangle(brush, bar);
 
-                                gfx.DrawRectangle(transparentPen, rs);
+                                gfx.DrawRectangle(transparentPen, bar);
                                 // Advances by the unclamped width, so after a clamp w can pass the
                                 // cell edge and later bars get zero or negative width.
                                 w += (int)Math.Round((cellSize - 1) * val);
